@@ -1,0 +1,11 @@
+using System;
+
+namespace Core.Framework.Extension.Attributes
+{
+	/// <summary>
+	/// Marker attribute with no members.
+	/// </summary>
+	public class UIThreadZoneAttribute : Attribute
+	{
+	}
+}
