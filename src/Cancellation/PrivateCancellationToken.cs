@@ -1,7 +1,6 @@
 using System.Threading;
 using Core.Container.Attributes;
 using Core.Framework.Extension.Application.Instrumentation.Log;
-using Core.Framework.Extension.Exceptions;
 using Core.Framework.Extension.Threading.Asserts;
 
 namespace Core.Framework.Extension.Cancellation

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Core.Framework.Extension.Exceptions;
 
 namespace Core.Framework.Extension.Collections
 {

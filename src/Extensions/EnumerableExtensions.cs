@@ -192,6 +192,11 @@ namespace Core.Framework.Extension.Extensions
             yield return item;
         }
 
+        public static T[] AsArray<T>(this T item)
+        {
+            return new[] { item };
+        }
+
         public static bool AreEquivalent<T>(this IEnumerable<T> x, IEnumerable<T> y)
         {
             return AreEquivalent(x, y, EqualityComparer<T>.Default);

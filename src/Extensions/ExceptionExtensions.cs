@@ -28,7 +28,7 @@ namespace Core.Framework.Extension.Extensions
             var sb = new StringBuilder();
             sb.AppendLine($"While trying to load composable parts the following loader exceptions were found: ");
             // LoaderExceptions may contain null entries; string.Join renders them as empty lines.
-            var loaderExceptionsText = string.Join(Environment.NewLine, exception.LoaderExceptions);
+            var loaderExceptionsText = string.Join<Exception>(Environment.NewLine, exception.LoaderExceptions);
             // The original exception is kept as the inner exception so its stack trace is not
             // lost.
             return new Exception(sb.AppendLine(loaderExceptionsText).ToString(), exception);

@@ -1,0 +1,11 @@
+namespace Core.Framework.Extension.Application.Instrumentation.Performance
+{
+    public enum PerformanceEventKind
+    {
+        Unspecified,
+        Root,
+        UI,
+        Bootstrap,
+        DIContainer
+    }
+}

@@ -1,0 +1,9 @@
+namespace Core.Framework.Extension.Collections
+{
+	/// <summary>
+	/// Registered by the modules; no member is used yet.
+	/// </summary>
+	public class FixedSizeQueue<T> : IFixedSizeQueue<T>
+	{
+	}
+}

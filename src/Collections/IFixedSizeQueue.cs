@@ -1,0 +1,6 @@
+namespace Core.Framework.Extension.Collections
+{
+	public interface IFixedSizeQueue<T>
+	{
+	}
+}

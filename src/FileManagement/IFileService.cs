@@ -1,0 +1,6 @@
+namespace Core.Framework.Extension.FileManagement
+{
+	public interface IFileService
+	{
+	}
+}

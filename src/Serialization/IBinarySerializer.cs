@@ -1,0 +1,6 @@
+namespace Core.Framework.Extension.Serialization
+{
+	public interface IBinarySerializer
+	{
+	}
+}

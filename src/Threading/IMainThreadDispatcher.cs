@@ -1,0 +1,6 @@
+namespace Core.Framework.Extension.Threading
+{
+	public interface IMainThreadDispatcher : IThreadDispatcher
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Core.Framework.Extension.Threading.Timers
+{
+	public interface ISystemTimersFactory
+	{
+		ISystemTimer Create(Action callback, int dueTime, int period);
+	}
+}

@@ -1,0 +1,7 @@
+namespace Core.Framework.Extension.Threading.Timers
+{
+	public interface ITimerSessionFactory
+	{
+		ITimerSession Create(IThreadDispatcher threadDispatcher);
+	}
+}

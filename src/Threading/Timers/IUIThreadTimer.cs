@@ -1,0 +1,6 @@
+namespace Core.Framework.Extension.Threading.Timers
+{
+	public interface IUIThreadTimer : IDispatcherTimer
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace Core.Framework.Extension.Threading.Timers.PowerConsuming
+{
+	public interface IPowerConsumingMainThreadTimer : IDispatcherTimer
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace Core.Framework.Extension.Threading.Timers
+{
+	public enum TimerPriority
+	{
+		Normal,
+		High,
+		Low
+	}
+}

@@ -1,0 +1,7 @@
+namespace Core.Framework.Extension.Time
+{
+	public interface ITimeZoneInfoProvider
+	{
+		string LocalComputerTimeZone { get; }
+	}
+}

@@ -1,0 +1,6 @@
+namespace Core.Framework.Extension.Time
+{
+	public interface ITimeZoneService
+	{
+	}
+}

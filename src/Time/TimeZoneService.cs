@@ -1,0 +1,9 @@
+namespace Core.Framework.Extension.Time
+{
+	/// <summary>
+	/// Registered by the modules; no member is used yet.
+	/// </summary>
+	public class TimeZoneService : ITimeZoneService
+	{
+	}
+}
