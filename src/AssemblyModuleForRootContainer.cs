@@ -18,6 +18,7 @@ namespace Core.Framework.Extension
 			builder.RegisterSingleInstance<FileService, IFileService>();
 			builder.RegisterSingleInstance<BinarySerializer, IBinarySerializer>();
 			builder.RegisterSingleInstance<TaskFactory, ITaskFactory>();
+			builder.RegisterSingleInstance<TaskSchedulersProvider, ITaskSchedulersProvider>();
 		}
 	}
 }
