@@ -52,13 +52,13 @@ namespace Core.Framework.Extension.Time
 		}
 
 		/// <summary>
-		/// Counts calendar months touched starting at 1; startDate is first pushed forward by its
-		/// own day number, e.g. Jan 10 becomes Jan 20.
+		/// Counts calendar months touched starting at 1; startDate is first moved to the first day
+		/// of the next month, e.g. Jan 10 becomes Feb 1.
 		/// </summary>
 		public static int GetMonthsCount(DateTime startDate, DateTime endDate)
 		{
 			var count = 1;
-			startDate = startDate.AddDays(startDate.Day);
+			startDate = startDate.Date.AddDays(1 - startDate.Day).AddMonths(1);
 			while (startDate < endDate)
 			{
 				count++;

@@ -23,7 +23,7 @@ namespace Core.Framework.Extension.Utils
 
 			// The pattern is unanchored, so names containing the match elsewhere also count; \d*
 			// lets an empty "()" suffix match.
-			var regExp = new Regex($"{escapedDesiredName} \\((\\d*)\\)");
+			var regExp = new Regex($"{escapedDesiredName} \\((\\d*)\\)", RegexOptions.IgnoreCase);
 
 			var uniqueNumberStrings = existingNameList
 				.Select(existingName => regExp.Match(existingName))
@@ -51,9 +51,7 @@ namespace Core.Framework.Extension.Utils
 
 		private static string GetEscapeRegexpString(string desiredName)
 		{
-			// Only parentheses and plus are escaped; other regex metacharacters in the name stay
-			// active.
-			return desiredName.Replace("(", @"\(").Replace(")", @"\)").Replace("+", @"\+");
+			return Regex.Escape(desiredName);
 		}
 	}
 }

@@ -14,19 +14,20 @@ namespace Core.Framework.Extension.Weak
 	{
 		private readonly MethodInfo _methodInfo;
 		private readonly WeakReference _target;
+		private readonly bool _hasTarget;
 
 		protected WeakDelegate(Delegate source)
 		{
-			// For a static method with no closed target, Target is null and DynamicInvoke then
-			// never calls the method.
+			// A static method with no closed target has nothing to hold weakly and is always called.
 			_target = new WeakReference(source.Target);
 			_methodInfo = source.Method;
+			_hasTarget = source.Target != null;
 		}
 
 		public virtual void DynamicInvoke(params object[] parametersValues)
 		{
 			var target = _target.Target;
-			if (target == null)
+			if (target == null && _hasTarget)
 			{
 				// Object has already been GC'd, so no need to call the method
 				return;
@@ -42,7 +43,7 @@ namespace Core.Framework.Extension.Weak
 				{
 					// A static method with a target is a closed delegate; the target is passed
 					// back as the first argument.
-					_methodInfo.Invoke(null, target.AsArray().Concat(parametersValues).ToArray());
+					_methodInfo.Invoke(null, _hasTarget ? target.AsArray().Concat(parametersValues).ToArray() : parametersValues);
 				}
 			}
 			catch (Exception ex)

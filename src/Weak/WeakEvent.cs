@@ -10,15 +10,15 @@ namespace Core.Framework.Extension.Weak
 	public class WeakEvent
 	{
 		/// <summary>
-		/// Not synchronized; concurrent Add, Remove and Raise are unsafe, and a handler that adds
-		/// or removes during Raise breaks the foreach.
+		/// Not synchronized; concurrent Add, Remove and Raise are unsafe. Raise walks a copy, so a
+		/// handler may add or remove during Raise.
 		/// </summary>
 		private readonly List<WeakDelegate> _eventHandlers = new List<WeakDelegate>();
 
 		public void Raise(object sender)
 		{
 			// Entries whose targets are collected stay in the list; invoking them does nothing.
-			foreach (var eventHandler in _eventHandlers)
+			foreach (var eventHandler in _eventHandlers.ToArray())
 			{
 				eventHandler.DynamicInvoke(sender, EventArgs.Empty);
 			}

@@ -142,12 +142,14 @@ namespace Core.Framework.Extension.Tests
 				executor.ScheduleTaskWithContinuation(() => gate.Wait(Timeout), result => events.Enqueue("continuation 1"), exception => events.Enqueue("failed"));
 				executor.ScheduleTaskWithContinuation(() => events.Count, result => events.Enqueue("continuation 2"), exception => events.Enqueue("failed"));
 				executor.Cancel();
+				executor.ScheduleTaskWithContinuation(() => 3, result => events.Enqueue("continuation 3"), exception => events.Enqueue("failed"));
 			});
 			gate.Set();
 
+			Assert.True(SpinWait.SpinUntil(() => !events.IsEmpty, Timeout));
 			Thread.Sleep(100);
 			mainThread.Invoke(() => { });
-			Assert.Empty(events);
+			Assert.Equal(new[] { "continuation 3" }, events);
 		}
 	}
 }

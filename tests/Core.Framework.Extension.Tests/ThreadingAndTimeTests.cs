@@ -60,7 +60,9 @@ namespace Core.Framework.Extension.Tests
 			Assert.Equal(new DateTime(2024, 1, 4), time.StartOfWeek(DayOfWeek.Thursday));
 			Assert.Equal((time.Ticks, DateTimeKind.Unspecified), (time.ToUnspecifiedKind().Ticks, time.ToUnspecifiedKind().Kind));
 			Assert.Equal(DateTimeKind.Utc, DateTime.Now.ToUtcKind().Kind);
-			Assert.Equal(3, DateTimeHelper.GetMonthsCount(new DateTime(2024, 1, 10), new DateTime(2024, 2, 25)));
+			Assert.Equal(2, DateTimeHelper.GetMonthsCount(new DateTime(2024, 1, 10), new DateTime(2024, 2, 25)));
+			Assert.Equal(2, DateTimeHelper.GetMonthsCount(new DateTime(2024, 1, 25), new DateTime(2024, 2, 5)));
+			Assert.Equal(1, DateTimeHelper.GetMonthsCount(new DateTime(2024, 1, 10), new DateTime(2024, 1, 25)));
 			Assert.Equal(29, new DateTime(2024, 2, 1).GetDaysInMonth());
 
 			Assert.Equal(TimeSpan.FromSeconds(5), TimeSpan.FromSeconds(10).Divide(2));

@@ -53,6 +53,8 @@ namespace Core.Framework.Extension.Tests
 			Assert.Equal("A (6)", UniqueNameGenerator.Generate(new[] { "A", "A (2)", "A (5)" }, "A"));
 			Assert.Equal("C++ (3)", UniqueNameGenerator.Generate(new[] { "C++", "C++ (2)" }, "C++"));
 			Assert.Equal("A () (2)", UniqueNameGenerator.Generate(new[] { "A", "A ()" }, "A"));
+			Assert.Equal("A (3)", UniqueNameGenerator.Generate(new[] { "a", "a (2)" }, "A"));
+			Assert.Equal("A.[b] (3)", UniqueNameGenerator.Generate(new[] { "A.[b]", "A.[b] (2)" }, "A.[b]"));
 		}
 
 		[Fact]
@@ -76,6 +78,23 @@ namespace Core.Framework.Extension.Tests
 				weakEvent.Remove(live.OnEvent);
 				weakEvent.Raise(this);
 				Assert.Single(calls);
+				GC.KeepAlive(live);
+
+				var removing = new WeakEvent();
+				EventHandler removeSelf = null;
+				removeSelf = (sender, args) =>
+				{
+					calls.Add("removed itself");
+					removing.Remove(removeSelf);
+				};
+				removing.Add(removeSelf);
+				removing.Add(live.OnEvent);
+				removing.Add(OnStaticEvent);
+				StaticCalls = 0;
+				removing.Raise(this);
+				removing.Raise(this);
+				Assert.Equal(new[] { "live", "removed itself", "live", "live" }, calls);
+				Assert.Equal(2, StaticCalls);
 				GC.KeepAlive(live);
 			}
 			finally
@@ -107,6 +126,13 @@ namespace Core.Framework.Extension.Tests
 		{
 			Assert.Equal("Run, Parameters: (a, b)", new MethodSignature("Run", new[] { "a", "b" }).ToString());
 			Assert.Equal("Run, Parameters: ()", new MethodSignature("Run", new string[0]).ToString());
+		}
+
+		private static int StaticCalls;
+
+		private static void OnStaticEvent(object sender, EventArgs args)
+		{
+			StaticCalls++;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -111,11 +111,16 @@ namespace Core.Framework.Extension.Implementation.Tasks
          [NotNull] Task<T> backgroundTask)
       {
          // fire exception continuation on main thread
+         var cancellationTokenSource = _cancellationTokenSource;
          _taskFactory.ContinueWith(backgroundTask, task =>
          {
-            // Any non-success, including cancellation, resets the chain. The handler is called
-            // only when there is an exception, so a plain cancel calls no handler.
-            Cancel();
+            // Any non-success, including cancellation, resets the chain, unless a newer chain has
+            // already replaced it. The handler is called only when there is an exception, so a
+            // plain cancel calls no handler.
+            if (cancellationTokenSource == _cancellationTokenSource)
+            {
+               Cancel();
+            }
             if (task.Exception != null)
             {
                exceptionHandlingContinuation(task.Exception);
