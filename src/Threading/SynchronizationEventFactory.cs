@@ -4,9 +4,9 @@ using Core.Framework.Extension.Implementation.Threading;
 namespace Core.Framework.Extension.Threading
 {
 	/// <summary>
-	/// Exported to the container as ISynchronizationEventFactory with the default instance kind.
+	/// Exported to the container as one shared ISynchronizationEventFactory.
 	/// </summary>
-	[Export(default(InstanceKind), typeof(ISynchronizationEventFactory))]
+	[Export(InstanceKind.SingleInstance, typeof(ISynchronizationEventFactory))]
 	public class SynchronizationEventFactory : ISynchronizationEventFactory
 	{
 		public ISynchronizationEvent CreateNamedAutoResetEvent(string name)
