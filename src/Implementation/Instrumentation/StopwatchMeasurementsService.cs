@@ -8,7 +8,7 @@ using Core.Framework.Extension.Instrumentation;
 
 namespace Core.Framework.Extension.Implementation.Instrumentation
 {
-   [Export(InstanceKind.PerDependency, typeof(IStopwatchMeasurmentsService))]
+   [Export(InstanceKind.InstancePerDependency, typeof(IStopwatchMeasurmentsService))]
    public class StopwatchMeasurementsService : IStopwatchMeasurmentsService
    {
       /// <summary>

@@ -12,7 +12,7 @@ namespace Core.Framework.Extension.Implementation.Tasks
    /// thread. A failure or Cancel ends the whole chain. This class is not thread-safe and is meant
    /// to be called from the main thread.
    /// </summary>
-   [Export(InstanceKind.PerDependency, typeof(IBackgroundTaskExecutor))]
+   [Export(InstanceKind.InstancePerDependency, typeof(IBackgroundTaskExecutor))]
    public class BackgroundTaskExecutor : IBackgroundTaskExecutor
    {
       private readonly ITaskFactory _taskFactory;

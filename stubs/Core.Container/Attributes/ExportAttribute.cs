@@ -25,13 +25,12 @@ namespace Core.Container.Attributes
 	}
 
 	/// <summary>
-	/// SingleInstance, the default, is one shared instance; the other two give a new instance per
-	/// resolve.
+	/// SingleInstance, the default, is one shared instance; InstancePerDependency gives a new
+	/// instance per resolve.
 	/// </summary>
 	public enum InstanceKind
 	{
 		SingleInstance,
-		InstancePerDependency,
-		PerDependency
+		InstancePerDependency
 	}
 }

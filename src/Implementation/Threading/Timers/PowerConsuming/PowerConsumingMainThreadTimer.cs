@@ -7,9 +7,10 @@ using Core.Framework.Extension.Threading.Timers.PowerConsuming;
 namespace Core.Framework.Extension.Implementation.Threading.Timers.PowerConsuming
 {
    /// <summary>
-   /// PerDependency, so every resolve gives a new timer that runs on the main thread dispatcher.
+   /// InstancePerDependency, so every resolve gives a new timer that runs on the main thread
+   /// dispatcher.
    /// </summary>
-   [Export(InstanceKind.PerDependency, typeof(IDispatcherTimer), typeof(IPowerConsumingMainThreadTimer))]
+   [Export(InstanceKind.InstancePerDependency, typeof(IDispatcherTimer), typeof(IPowerConsumingMainThreadTimer))]
    public class PowerConsumingMainThreadTimer : DispatcherTimer, IPowerConsumingMainThreadTimer
    {
       public PowerConsumingMainThreadTimer([NotNull] IMainThreadDispatcher mainThreadDispatcher, [NotNull] ISystemTimersFactory systemTimersFactory, [NotNull] ITimerSessionFactory timerSessionFactory) :
