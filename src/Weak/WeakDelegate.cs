@@ -72,10 +72,7 @@ namespace Core.Framework.Extension.Weak
 				return true;
 			}
 
-			var comparison1 = Equals(other._target.Target, _target.Target);
-			var comparison2 = Equals(other._methodInfo, _methodInfo);
-
-			return comparison1 && comparison2;
+			return Equals(other._target.Target, _target.Target) && Equals(other._methodInfo, _methodInfo);
 		}
 
 		public override bool Equals(object obj)
@@ -104,7 +101,7 @@ namespace Core.Framework.Extension.Weak
 			unchecked
 			{
 				var target = _target.Target;
-				return ((target != null) ? target.GetHashCode() : 0) * 397 ^ (_methodInfo != (MethodInfo)null ? _methodInfo.GetHashCode() : 0);
+				return ((target != null) ? target.GetHashCode() : 0) * 397 ^ (_methodInfo != null ? _methodInfo.GetHashCode() : 0);
 			}
 		}
 
