@@ -24,7 +24,7 @@ namespace Core.Framework.Extension.Base128
 				{
 					current |= 0x80;
 				}
-				buffer[(checked(length++))] = (byte)current;
+				buffer[length++] = (byte)current;
 			}
 			while (remaining != 0);
 			var result = new byte[length];

@@ -340,7 +340,7 @@ namespace Core.Framework.Extension.Extensions
         public static IReadOnlyCollection<T> AsReadOnlyCollection<T>(this IEnumerable<T> enumerable)
         {
             return enumerable is IReadOnlyCollection<T> readOnlyCollection
-                ? readOnlyCollection as IReadOnlyCollection<T>
+                ? readOnlyCollection
                 : enumerable.ToArray();
         }
 
