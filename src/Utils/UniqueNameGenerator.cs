@@ -35,10 +35,10 @@ namespace Core.Framework.Extension.Utils
 			{
 				// An empty or too-large digit suffix cannot parse as int; it is folded into the
 				// base name and generation retried.
-				var temp = uniqueNumberStrings.FirstOrDefault(suffix => !int.TryParse(suffix, out var _));
-				if (temp != null)
+				var unparsableSuffix = uniqueNumberStrings.FirstOrDefault(suffix => !int.TryParse(suffix, out var _));
+				if (unparsableSuffix != null)
 				{
-					return Generate(existingNameList, desiredName + " (" + temp + ")");
+					return Generate(existingNameList, desiredName + " (" + unparsableSuffix + ")");
 				}
 
 				var maxUniqueNumber = uniqueNumberStrings.Select(int.Parse).Max();
